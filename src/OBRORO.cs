@@ -508,8 +508,8 @@ namespace OBRORO
                 while (nljiami1 * Data.jmdist > iLength - 100)
                 {
                     nljiami1--;
-                    fenggui_start = (iLength - 100 - nljiami1 * Data.jmdist) * 0.5;
                 }
+                fenggui_start = (iLength - 100 - nljiami1 * Data.jmdist) * 0.5;
 
                 nljiami2 = 0;
                 n_fangui = 0;

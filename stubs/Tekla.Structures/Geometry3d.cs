@@ -11,14 +11,14 @@ namespace Tekla.Structures.Geometry3d
         public double Y;
         public double Z;
 
-        public Point() { }
+        internal Point() { }
 
         public Point(double x, double y, double z = 0)
         {
             X = x; Y = y; Z = z;
         }
 
-        public Point(Point p) : this(p.X, p.Y, p.Z) { }
+        internal Point(Point p) : this(p.X, p.Y, p.Z) { }
 
         public static Point operator +(Point a, Point b)
         {
@@ -42,7 +42,7 @@ namespace Tekla.Structures.Geometry3d
 
         public Vector(Point p) : base(p) { }
 
-        public double GetLength()
+        private double GetLength()
         {
             return Math.Sqrt(Dot(this));
         }
@@ -53,7 +53,7 @@ namespace Tekla.Structures.Geometry3d
             return new Vector(X / l, Y / l, Z / l);
         }
 
-        public double Dot(Point v)
+        internal double Dot(Point v)
         {
             return X * v.X + Y * v.Y + Z * v.Z;
         }
@@ -138,7 +138,7 @@ namespace Tekla.Structures.Geometry3d
         public Vector AxisX;
         public Vector AxisY;
 
-        public CoordinateSystem() : this(new Point(), new Vector(1, 0, 0), new Vector(0, 1, 0)) { }
+        internal CoordinateSystem() : this(new Point(), new Vector(1, 0, 0), new Vector(0, 1, 0)) { }
 
         public CoordinateSystem(Point origin, Vector axisX, Vector axisY)
         {
@@ -154,8 +154,8 @@ namespace Tekla.Structures.Geometry3d
     /// <summary>A point p maps to Rows × p + Translation.</summary>
     public class Matrix
     {
-        public double[,] Rows = new double[3, 3];
-        public Point Translation = new Point();
+        internal double[,] Rows = new double[3, 3];
+        internal Point Translation = new Point();
 
         public Point Transform(Point p)
         {

@@ -190,7 +190,7 @@ namespace Tekla.Structures.Model
 
     public abstract class Part : ModelObject
     {
-        public enum CastUnitTypeEnum { PRECAST, CAST_IN_PLACE }
+        public enum CastUnitTypeEnum { CAST_IN_PLACE }
 
         public string Name = "";
         public string Class = "";

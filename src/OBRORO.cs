@@ -95,17 +95,17 @@ namespace OBRORO
                     case "System.Int32":
                         int value1 = (int)p.GetValue(Data);
                         if (IsDefaultValue(value1))
-                            p.SetValue(_Data, (int)p.GetValue(data));
+                            p.SetValue(_Data, p.GetValue(data));
                         break;
                     case "System.Double":
                         double value2 = (double)p.GetValue(Data);
                         if (IsDefaultValue(value2))
-                            p.SetValue(_Data, (double)p.GetValue(data));
+                            p.SetValue(_Data, p.GetValue(data));
                         break;
                     case "System.String":
                         string value3 = (string)p.GetValue(Data);
                         if (IsDefaultValue(value3))
-                            p.SetValue(_Data, (string)p.GetValue(data));
+                            p.SetValue(_Data, p.GetValue(data));
                         break;
                 }
             }
@@ -417,17 +417,13 @@ namespace OBRORO
 
             DistanceListConverter converter = new DistanceListConverter();
             if (IsDefaultValue(Data.yylDistLst))
-                Data.yylDistLst = kd < 399 ? Data.yylDistLst = "120" : Data.yylDistLst = "2*105";
+                Data.yylDistLst = kd < 399 ? "120" : "2*105";
 
             DistanceList yyldl = (DistanceList)converter.ConvertFromString(Data.yylDistLst);
 
             double b = 0;
             for (int i = 0; i < yyldl.Count; i++)
-            {
-                Distance d = yyldl[i];
-                double item = d.Value;
-                b += item;
-            }
+                b += yyldl[i].Value;
 
 
             // Without a fixed start offset, the bottom bars are centred across the width. Example:
@@ -544,7 +540,6 @@ namespace OBRORO
                 ply.Points.Add(new Point(cdStart, kd, 0));
 
                 rg3.Polygons.Add(ply);
-                ply = new Polygon();
 
 
 
@@ -823,12 +818,7 @@ namespace OBRORO
             // sizhig 2 asks for an inner stirrup. A zero value is raised to 2 only when the width
             // exceeds 330.
             if (Data.sizhig == 0 && kd > 330)
-            {
-                if (kd > 330)
-                    Data.sizhig = 2;
-                else
-                    Data.sizhig = 1;
-            }
+                Data.sizhig = 2;
 
             if (Data.fgjDist > 0 && Data.sizhig == 2)
             {
@@ -951,7 +941,6 @@ namespace OBRORO
 
             rg1.Polygons.Add(ply1);
 
-            ply1 = new Polygon();
 
 
             // A non-zero mgtype adds a 90° hook of 15d at that end. A 16 bar gets 240. With 0 the
@@ -1015,11 +1004,7 @@ namespace OBRORO
 
             double gzd = 0;
             for (int i = 0; i < gzdl.Count; i++)
-            {
-                Distance d = gzdl[i];
-                double item = d.Value;
-                gzd += item;
-            }
+                gzd += gzdl[i].Value;
 
 
             // The default start centres the bars across the width, shifted by half the difference
@@ -1037,11 +1022,7 @@ namespace OBRORO
             for (int i = -1; i < gzdl.Count; i++)
             {
                 if (i >= 0)
-                {
-                    Distance d = gzdl[i];
-                    double item = d.Value;
-                    gzofs += item;
-                }
+                    gzofs += gzdl[i].Value;
 
                 // The plane is normal to Y, so each transverse bar ends on the actual end edges.
                 // On a skewed end the bars follow the skew, and each is pulled 20 inside the edge.
@@ -1188,11 +1169,7 @@ namespace OBRORO
 
             double hj = 0;
             for (int i = 0; i < HJdl.Count; i++)
-            {
-                Distance d = HJdl[i];
-                double item = d.Value;
-                hj += item;
-            }
+                hj += HJdl[i].Value;
 
 
             // Without a set start, the lifting hooks are centred across the width as a set.

@@ -194,14 +194,6 @@ namespace OBRORO
 
                 if (pkpts.Count == 4)
                 {
-                    TransformationPlane oldwp = Model.GetWorkPlaneHandler().GetCurrentTransformationPlane();
-                    Matrix lm = oldwp.TransformationMatrixToGlobal;
-
-                    // Only the original points are kept from this projection; the transformed
-                    // values are dropped. pkpts therefore still holds the picked coordinates.
-                    pkpts = pkpts.Select(s => new { s, pts = lm.Transform(s) }).Select(d => d.s).ToList();
-
-
                     // pt1→pt2 is the long edge that becomes local X, and pt4 is the corner across
                     // the width from pt1. pt3 closes the outline opposite pt1.
                     Point pt1 = pkpts[0];
@@ -1181,9 +1173,6 @@ namespace OBRORO
             double p1X2 = (cdStart + cdEnd) * 0.5;
             for (int i = 0; i < HJdl.Count + 1; i++)
             {
-                Point hjp1 = new Point(cdStart, hjofs, -1 * height);
-                Point hjp2 = new Point(cdEnd, hjofs, -1 * height);
-
                 // The two input points sit at mid-span, symmetric about hjofs in Y: one at Y = 0
                 // and one at 2 × hjofs.
                 Point hjp3 = new Point(p1X2, p1X, -1 * Data.height);
@@ -1209,11 +1198,9 @@ namespace OBRORO
                 if (i < HJdl.Count)
                     hjofs += HJdl[i].Value;
 
-                LineSegment ls = new LineSegment(hjp1, hjp2);
-
                 // Only the first hook component drives lifting bars and lifting markers.
                 if (i == 0)
-                    CreaterDD(cp, hjComponent, ls);
+                    CreaterDD(cp, hjComponent);
             }
 
 
@@ -1242,16 +1229,12 @@ namespace OBRORO
         /// no more than ddDist2 apart. Example: span 6000, 600 and 2200 give len 4800, num 3, step
         /// 1600, so stations at 600, 2200, 3800 and 5400 past cdStart.
         /// </summary>
-        private void CreaterDD(Part part, Component cmpt, LineSegment ls)
+        private void CreaterDD(Part part, Component cmpt)
         {
             ModelObjectEnumerator moe = cmpt.GetChildren();
             SingleRebar firstsr = null;
-            List<string> itmsl = new List<string>();
             while (moe.MoveNext())
             {
-                string type = moe.Current.GetType().Name;
-                itmsl.Add(type);
-
                 // Only a single rebar with more than three polygon points is used. When none is
                 // found, nothing is created.
                 if (moe.Current is SingleRebar sr && sr.Polygon.Points.Count > 3)
@@ -1262,20 +1245,14 @@ namespace OBRORO
             }
 
 
-            Tekla.Structures.Model.UI.GraphicsDrawer gd = new Tekla.Structures.Model.UI.GraphicsDrawer();
             if (firstsr != null)
             {
                 List<Point> linepts = firstsr.Polygon.Points.Cast<Point>().ToList();
 
                 double zmin = linepts.Min(n => n.Z);
-                double zmax = linepts.Max(n => n.Z);
 
-                Line line1 = new Line(new Point(ls.Point1.X, ls.Point1.Y, zmin), ls.GetDirectionVector());
-                Line line2 = new Line(new Point(ls.Point1.X, ls.Point1.Y, zmax), ls.GetDirectionVector());
-
-                // Points within 1 of the lowest Z form the bar's bottom run. The projection result
-                // is dropped, so the original points are kept.
-                List<Point> linep1pt = linepts.Where(s => (s.Z - zmin) < 1).Select(s => new { s, pt2 = Projection.PointToLine(s, line1) }).Select(d => d.s).ToList();
+                // Points within 1 of the lowest Z form the bar's bottom run.
+                List<Point> linep1pt = linepts.Where(s => (s.Z - zmin) < 1).ToList();
 
                 double dQt = Data.ddDist1;
                 double dJg = Data.ddDist2;

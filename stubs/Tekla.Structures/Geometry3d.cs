@@ -74,28 +74,10 @@ namespace Tekla.Structures.Geometry3d
         public Point Origin;
         public Vector Direction;
 
-        public Line(Point p1, Point p2) : this(p1, new Vector(p2 - p1)) { }
-
-        public Line(Point origin, Vector direction)
+        public Line(Point p1, Point p2)
         {
-            Origin = new Point(origin);
-            Direction = direction;
-        }
-    }
-
-    public class LineSegment
-    {
-        public Point Point1;
-        public Point Point2;
-
-        public LineSegment(Point p1, Point p2)
-        {
-            Point1 = p1; Point2 = p2;
-        }
-
-        public Vector GetDirectionVector()
-        {
-            return new Vector(Point2 - Point1);
+            Origin = new Point(p1);
+            Direction = new Vector(p2 - p1);
         }
     }
 
@@ -181,21 +163,6 @@ namespace Tekla.Structures.Geometry3d
                 m.Rows[i, 2] = axes[i].Z;
             }
             m.Translation = new Point() - m.Transform(cs.Origin);
-            return m;
-        }
-
-        /// <summary>Local coordinates of cs to global.</summary>
-        internal static Matrix FromCoordinateSystem(CoordinateSystem cs)
-        {
-            Vector[] axes = Axes(cs);
-            Matrix m = new Matrix();
-            for (int i = 0; i < 3; i++)
-            {
-                m.Rows[0, i] = axes[i].X;
-                m.Rows[1, i] = axes[i].Y;
-                m.Rows[2, i] = axes[i].Z;
-            }
-            m.Translation = new Point(cs.Origin);
             return m;
         }
 

@@ -60,11 +60,6 @@ namespace Tekla.Structures.Model
             this.cs = cs;
         }
 
-        public Matrix TransformationMatrixToGlobal
-        {
-            get { return MatrixFactory.FromCoordinateSystem(cs); }
-        }
-
         public override string ToString()
         {
             return "TransformationPlane " + cs;

@@ -26,10 +26,6 @@ namespace Tekla.Structures.Model.UI
             return points;
         }
     }
-
-    public class GraphicsDrawer
-    {
-    }
 }
 
 namespace Tekla.Structures.Model.Operations

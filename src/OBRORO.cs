@@ -87,8 +87,8 @@ namespace OBRORO
             data.jiamigjClosed = 0;
 
             Type type = Data.GetType();
-            var propertyInfors = type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
-            foreach (var p in propertyInfors)
+            var fieldInfos = type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            foreach (var p in fieldInfos)
             {
                 switch (p.FieldType.ToString())
                 {
@@ -119,31 +119,31 @@ namespace OBRORO
         private void SetDValues(PluginData userData)
         {
             Type type = Data.GetType();
-            var propertyInfors = type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
-            foreach (var propertyInfo in propertyInfors)
+            var fieldInfos = type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+            foreach (var fieldInfo in fieldInfos)
             {
-                object dvalue = propertyInfo.GetValue(_Data);
-                object uvalue = propertyInfo.GetValue(userData);
+                object dvalue = fieldInfo.GetValue(_Data);
+                object uvalue = fieldInfo.GetValue(userData);
                 if (dvalue is double)
                 {
                     double d = (double)dvalue;
                     double u = (double)uvalue;
                     if (!IsDefaultValue(d))
-                        propertyInfo.SetValue(_Data, u);
+                        fieldInfo.SetValue(_Data, u);
                 }
                 if (dvalue is int)
                 {
                     int d = (int)dvalue;
                     int u = (int)uvalue;
                     if (!IsDefaultValue(d))
-                        propertyInfo.SetValue(_Data, u);
+                        fieldInfo.SetValue(_Data, u);
                 }
                 if (dvalue is string)
                 {
                     string d = (string)dvalue;
                     string u = (string)uvalue;
                     if (!IsDefaultValue(d))
-                        propertyInfo.SetValue(_Data, u);
+                        fieldInfo.SetValue(_Data, u);
                 }
             }
         }
@@ -442,10 +442,10 @@ namespace OBRORO
 
             // The dense stirrup zone length is 2 × height, or 1.5 × height when seismic, and never
             // under 500. Height 700 gives 1400, or 1050 when seismic.
-            double jmdist = 2;//搭接长度
+            double jiamiLength = 2;//加密区长度
             if ((Data.Seismic) != 0)
-                jmdist = 1.5;
-            jmdist = Math.Max(500, jmdist * Data.height);
+                jiamiLength = 1.5;
+            jiamiLength = Math.Max(500, jiamiLength * Data.height);
 
             // Stirrups run only over the span both long edges share, so a skewed end does not get
             // stirrups past the shorter edge.
@@ -455,10 +455,10 @@ namespace OBRORO
             double iLength = cdEnd - cdStart;
 
             if (IsDefaultValue(Data.jiami1))
-                Data.jiami1 = jmdist;
+                Data.jiami1 = jiamiLength;
 
             if (IsDefaultValue(Data.jiami2))
-                Data.jiami2 = jmdist;
+                Data.jiami2 = jiamiLength;
 
             // The count of dense spacings rounds up after a 50 end clearance. (1400 − 50) / 100 =
             // 13.5 gives 14.
@@ -1167,16 +1167,16 @@ namespace OBRORO
             // Without a set start, the lifting hooks are centred across the width as a set.
             double hjofs = IsDefaultValue(Data.hjDist) ? (kd - hj) * 0.5 : Data.hjDist;
 
-            double p1X = 0;
+            double hjY = 0;
 
 
-            double p1X2 = (cdStart + cdEnd) * 0.5;
+            double hjX = (cdStart + cdEnd) * 0.5;
             for (int i = 0; i < HJdl.Count + 1; i++)
             {
                 // The two input points sit at mid-span, symmetric about hjofs in Y: one at Y = 0
                 // and one at 2 × hjofs.
-                Point hjp3 = new Point(p1X2, p1X, -1 * Data.height);
-                Point hjp4 = new Point(p1X2, p1X + (hjofs - p1X) * 2, -1 * Data.height);
+                Point hjp3 = new Point(hjX, hjY, -1 * Data.height);
+                Point hjp4 = new Point(hjX, hjY + (hjofs - hjY) * 2, -1 * Data.height);
 
 
                 Component hjComponent = new Component();
@@ -1259,12 +1259,12 @@ namespace OBRORO
                 double len = Math.Round(cdEnd - cdStart - dQt * 2, 0);
 
                 int num = (int)Math.Ceiling(len / dJg);
-                double underconetdist = len / num;
+                double stationDist = len / num;
 
                 List<double> xs = new List<double>();
                 for (int i = 0; i <= num; i++)
                 {
-                    double x1 = cdStart + dQt + i * underconetdist;
+                    double x1 = cdStart + dQt + i * stationDist;
                     xs.Add(x1);
                 }
 

@@ -3,7 +3,7 @@ using System.Linq;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using Xunit;
-using static Tests.JobTests;
+using static Tests.BeamTests;
 
 namespace Tests
 {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class JobTests
+    public class BeamTests
     {
         /// <summary>Runs the plug-in as the host joins it and returns what it added to the model.</summary>
         internal static List<ModelObject> Build(Point[] picks, params string[] settings)
